@@ -25,7 +25,7 @@ public class WaterSupplies : TPSingleton<WaterSupplies> {
     public int Value {
         get { return _value; }
         set {
-            float deltaValue = _value;
+            float deltaValue = Mathf.Max(_value, 0);
             // Clamped so it never goes below -1. The value -1 is both the unset state checked in
             // Start and the game-over state.
             _value = Mathf.Max(value, -1);
