@@ -12,13 +12,6 @@ public class Entity : MonoBehaviour {
     #region FIELDS
     protected Transform _transform;
     public Dictionary<string, RegisteredSubComponents> AllMySubComponents = new Dictionary<string, RegisteredSubComponents>();
-    #endregion
-
-    #region DEBUG
-    [System.Serializable] public class ExtendedDebug {
-        public bool Logs;
-    }
-    [SerializeField] protected ExtendedDebug _extendedDebug = new ExtendedDebug();
 
     /// <summary>
     /// The sub-components of one type; __IterationIndex is the one DoToAllSubComponents is at.
@@ -27,6 +20,13 @@ public class Entity : MonoBehaviour {
         public Component[] SubComponents;
         public int __IterationIndex;
     }
+    #endregion
+
+    #region DEBUG
+    [System.Serializable] public class ExtendedDebug {
+        public bool Logs;
+    }
+    [SerializeField] protected ExtendedDebug _extendedDebug = new ExtendedDebug();
     #endregion
 
     #region ACCESSORS
