@@ -142,8 +142,8 @@ public class CampEntity : Entity {
             _fadeInTweener.Complete();
 
 
-        // The value tweens to 1.5 over 1 second, so it passes 1 at about 0.67 s. OnFadeInFinished
-        // then sets it back to 1.
+        // The value tweens to 1.5 over 1 second, so it passes 1 at about 0.67 s. The alphas stop at
+        // their stored values and OnFadeInFinished then sets it back to 1.
         _fadeInTweener = HOTween.To(
             this,
             1,
@@ -174,7 +174,7 @@ public class CampEntity : Entity {
         if ( r.tag == "DontFade" )
             return;
 
-        r.color = new Color(r.color.r,r.color.g,r.color.b,_alphaBckup[AllMySubComponents["spriterenderer"].__IterationIndex] * FadeInPercentage01);
+        r.color = new Color(r.color.r,r.color.g,r.color.b,_alphaBckup[AllMySubComponents["spriterenderer"].__IterationIndex] * Mathf.Clamp01(FadeInPercentage01));
     }
     #endregion
     #region CAMP ACTION
@@ -249,10 +249,12 @@ public class CampEntity : Entity {
 
     // Force slots activation (used when dragging a character)
     public void ForceHUDSlotsActivation(bool active) {
-        _hudInfo.ForceHUDSlotsActivation(active);
+        if ( _hudInfo != null )
+            _hudInfo.ForceHUDSlotsActivation(active);
     }
     public void ForceHUDSlotsDraggedCharInfoRefresh() {
-        _hudInfo.ForceHUDSlotsDraggedCharInfoRefresh();
+        if ( _hudInfo != null )
+            _hudInfo.ForceHUDSlotsDraggedCharInfoRefresh();
     }
     #endregion
 
@@ -269,7 +271,7 @@ public class CampEntity : Entity {
             List<CharacterEntity> list = new List<CharacterEntity>();
 
             for ( uint i = 0; i < Slots.Count; ++i ) {
-                if ( Slots[(int)i].AssignedCharacter != null )
+                if ( Slots[(int)i] != null && Slots[(int)i].AssignedCharacter != null )
                     list.Add(Slots[(int)i].AssignedCharacter);
             }
 
@@ -280,7 +282,7 @@ public class CampEntity : Entity {
     public bool _HasAssignedCharacters {
         get {
             for ( uint i = 0; i < Slots.Count; ++i ) {
-                if ( Slots[(int)i].AssignedCharacter != null )
+                if ( Slots[(int)i] != null && Slots[(int)i].AssignedCharacter != null )
                     return true;
             }
 

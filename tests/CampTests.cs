@@ -58,11 +58,12 @@ public class CampTests : SceneTest {
 
     [Fact]
     public void ActionFiguresComeFromTheActionAndTheAssignedCharacters () {
+        _scene.Well.Slots.Insert(0, null);
         Start();
         Assert.False(_scene.Well._HasAssignedCharacters);
         Assert.False(_scene.Well._NeedsToExecuteAction);
-        _scene.Well.Slots[1].AssignedCharacter = _scene.Characters[1];
-        _scene.Well.Slots[0].AssignedCharacter = _scene.Characters[0];
+        _scene.Well.Slots[2].AssignedCharacter = _scene.Characters[1];
+        _scene.Well.Slots[1].AssignedCharacter = _scene.Characters[0];
         Assert.Equal(_scene.Characters.GetRange(0, 2), _scene.Well._AssignedCharacters);
         Assert.True(_scene.Well._HasAssignedCharacters);
         Assert.True(_scene.Well._NeedsToExecuteAction);
