@@ -270,9 +270,9 @@ public class CampEntity : Entity {
             // A new list is built on every access, in slot order.
             List<CharacterEntity> list = new List<CharacterEntity>();
 
-            for ( uint i = 0; i < Slots.Count; ++i ) {
-                if ( Slots[(int)i] != null && Slots[(int)i].AssignedCharacter != null )
-                    list.Add(Slots[(int)i].AssignedCharacter);
+            for ( int i = 0; i < Slots.Count; ++i ) {
+                if ( Slots[i] != null && Slots[i].AssignedCharacter != null )
+                    list.Add(Slots[i].AssignedCharacter);
             }
 
             return list;
@@ -281,8 +281,8 @@ public class CampEntity : Entity {
 
     public bool _HasAssignedCharacters {
         get {
-            for ( uint i = 0; i < Slots.Count; ++i ) {
-                if ( Slots[(int)i] != null && Slots[(int)i].AssignedCharacter != null )
+            for ( int i = 0; i < Slots.Count; ++i ) {
+                if ( Slots[i] != null && Slots[i].AssignedCharacter != null )
                     return true;
             }
 
